@@ -1,0 +1,6 @@
+namespace RendaFen
+{
+    partial class ActivityHandler
+    {
+    }
+}
