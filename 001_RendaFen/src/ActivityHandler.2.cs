@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace RendaFen
 {
-    internal class ActivityHandler
+    internal partial class ActivityHandler
     {
         /// <summary>
         /// Runs when the server replies to an activities request; the requester reads the result

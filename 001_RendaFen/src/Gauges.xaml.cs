@@ -1,4 +1,5 @@
 using BellaRel;
+using CircularGauge;
 using System;
 using System.Linq;
 using System.Windows;

@@ -157,7 +157,7 @@ namespace RendaFen
             // Reads the adapter's current status rather than anything in the event args.
             switch (HeadsetAdapter.Adapter.Status)
             {
-                case AdapterStatus.PaletteConnected:
+                case AdapterStatus.CONNECTED:
                     // If both flags are set, the brown image wins because it is assigned second;
                     // if neither is set, the image stays as it was.
                     if (HeadsetAdapter.isReallyConnected == true)
@@ -165,13 +165,13 @@ namespace RendaFen
                     if (HeadsetAdapter.isCalibrating == true)
                     { statusImg.Source = new BitmapImage(new Uri("pack://application:,,,/RendaFen;component/Resources/buttonBrownOn.png")); }
                     break;
-                case AdapterStatus.Calibrating:
+                case AdapterStatus.CONNECTING:
                     statusImg.Source = new BitmapImage(new Uri("pack://application:,,,/RendaFen;component/Resources/buttonBrownOn.png"));
                     break;
-                case AdapterStatus.NotConnected:
+                case AdapterStatus.HEADSETNOTCONNECTED:
                     statusImg.Source = new BitmapImage(new Uri("pack://application:,,,/RendaFen;component/Resources/buttonRedOff.png"));
                     break;
-                // Any status not listed shows the same red image as NotConnected.
+                // Any status not listed shows the same red image as HEADSETNOTCONNECTED.
                 default:
                     statusImg.Source = new BitmapImage(new Uri("pack://application:,,,/RendaFen;component/Resources/buttonRedOff.png"));
                     break;
