@@ -1,18 +1,22 @@
+using System.Collections.Specialized;
 using System.Configuration;
 
 namespace TallaNorDemoConfig
 {
     /// <summary>
-    /// The program's settings, read from appSettings in the application's configuration file.
+    /// The program's settings, read once from appSettings in the application's configuration file
+    /// when Config is first used.
     /// </summary>
     public static class Config
     {
+        private static readonly NameValueCollection Settings = new NameValueCollection(ConfigurationManager.AppSettings);
+
         /// <summary>
         /// The language that activities are requested in, from the LanguageID setting.
         /// </summary>
         public static Language GetSelectedLanguage()
         {
-            return new Language(int.Parse(ConfigurationManager.AppSettings["LanguageID"]));
+            return new Language(int.Parse(Settings["LanguageID"]));
         }
 
         /// <summary>
@@ -20,7 +24,7 @@ namespace TallaNorDemoConfig
         /// </summary>
         public static string ServerAddress
         {
-            get { return ConfigurationManager.AppSettings["ServerAddress"]; }
+            get { return Settings["ServerAddress"]; }
         }
     }
 
