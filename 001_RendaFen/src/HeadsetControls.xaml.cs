@@ -51,6 +51,7 @@ namespace RendaFen
             if (HeadsetAdapter.Adapter != null)
             {
                 HeadsetAdapter.Adapter.AdapterStatusChanged += new AdapterStatusChangedHandler(Adapter_AdapterStatusChanged);
+                HeadsetAdapter.Adapter.WaveReceived += new WaveReceivedHandler(Adapter_WaveReceived);
             }
             this.Unloaded += new RoutedEventHandler(HeadsetControls_Unloaded);
 
