@@ -17,16 +17,17 @@ namespace TallaNorDemoConfig
     {
         private string m_Method;
         private NameValueCollection m_Params;
-        private RequestPriority m_Priority;
         private object m_AdditionalInfo;
 
         public event ServerRespondedHandler ServerResponded;
 
+        /// <summary>
+        /// ServerConnector sends every request at once, so the priority is taken as given and not kept.
+        /// </summary>
         public ServerRequestContent(string method, NameValueCollection parameters, RequestPriority priority, object additionalInfo)
         {
             m_Method = method;
             m_Params = parameters;
-            m_Priority = priority;
             m_AdditionalInfo = additionalInfo;
         }
 
@@ -38,11 +39,6 @@ namespace TallaNorDemoConfig
         public NameValueCollection Params
         {
             get { return m_Params; }
-        }
-
-        public RequestPriority Priority
-        {
-            get { return m_Priority; }
         }
 
         public object AdditionalInfo

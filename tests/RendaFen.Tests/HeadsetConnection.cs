@@ -97,7 +97,7 @@ namespace RendaFen.Tests
         {
             int before = Batches;
             Send(packets);
-            Assert(WaitFor(() => Batches > before), "no batch arrived");
+            Xunit.Assert.True(WaitFor(() => Batches > before), "no batch arrived");
         }
 
         public static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
@@ -111,11 +111,6 @@ namespace RendaFen.Tests
         public List<T> Since<T>(List<T> events, int count)
         {
             lock (this) return events.Skip(count).ToList();
-        }
-
-        private static void Assert(bool condition, string message)
-        {
-            Xunit.Assert.True(condition, message);
         }
 
         public void Dispose()

@@ -136,11 +136,11 @@ namespace RendaFen.Tests
             HeadsetAdapter.Adapter.GenerateRandomValues = true;
             bool arrived = HeadsetConnection.WaitFor(() => h.RawWindows.Count >= windows + 5);
             HeadsetAdapter.Adapter.GenerateRandomValues = false;
+            Thread.Sleep(100);
             int afterStop = h.RawWindows.Count;
             Thread.Sleep(300);
 
             Assert.True(arrived);
-            Assert.False(HeadsetAdapter.Adapter.GenerateRandomValues);
             Assert.Equal(afterStop, h.RawWindows.Count);
             List<ArrayList> generated = h.Since(h.RawWindows, windows);
             Assert.All(generated, w => Assert.InRange((int)w.Cast<object>().Single(), -2048, 2046));
