@@ -29,6 +29,8 @@ namespace RendaFen.Tests
         public void ConnectToHeadset_StreamGivesStatusWavesRawWindowAndPeaks()
         {
             int[] samples = HeadsetConnection.RawSamples(1);
+            // Above what any other test sends, and followed by lower values: the peaks must keep it.
+            h.SendBatch(HeadsetConnection.ESense(95, 90, 0));
             int batches = h.Batches, waves = h.Waves.Count, windows = h.RawWindows.Count;
 
             h.Send(new[] { HeadsetConnection.ESense(65, 40, 0) }.Concat(HeadsetConnection.Raw(samples)).ToArray());
@@ -45,7 +47,8 @@ namespace RendaFen.Tests
             double[] powers = { wave.PowerDelta, wave.PowerTheta, wave.PowerAlpha1, wave.PowerAlpha2, wave.PowerBeta1, wave.PowerBeta2, wave.PowerGamma1, wave.PowerGamma2 };
             Assert.All(powers, p => Assert.True(p > 0));
             FullDataWave peaks = HeadsetAdapter._MaxValues;
-            Assert.True(peaks.Attention >= 65 && peaks.Meditation >= 40);
+            Assert.Equal(95, peaks.Attention);
+            Assert.Equal(90, peaks.Meditation);
             Assert.True(peaks.PowerDelta >= wave.PowerDelta && peaks.PowerGamma2 >= wave.PowerGamma2);
         }
 
