@@ -262,10 +262,8 @@ namespace BellaRel
                         ChangeStatus(AdapterStatus.WEAKSIGNAL);
                 }
             }
-            else
+            else if (waveData != null)
             {
-                if (waveData == null)
-                    waveData = new FullDataWave();
                 waveData.Attention = -1;
                 waveData.Meditation = -1;
             }

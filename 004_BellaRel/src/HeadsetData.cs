@@ -25,8 +25,8 @@ namespace BellaRel
 		{
 			m_stream = stream;
 			windowTimer.Interval = TimeSpan.FromMilliseconds(500);
-			// Each call adds another Tick handler, so calling this twice starts two reads per
-			// tick.
+			// Each call adds another Tick handler, so calling this twice calls TimerFunction twice
+			// per tick.
 			windowTimer.Tick += TimerFunction;
 			windowTimer.Start();
 
@@ -41,7 +41,10 @@ namespace BellaRel
 		protected static void TimerFunction(object sender, EventArgs e)
 		{
 			// Stream.Read blocks, so each tick reads on its own thread and keeps the UI thread
-			// free.
+			// free. A tick starts no read while the previous one still runs, as they share the
+			// buffer and the queue below.
+			if (syncThread != null && syncThread.IsAlive)
+				return;
 			syncThread = new Thread(new ThreadStart(ThreadFunction));
 			syncThread.Start();
 		}
@@ -78,7 +81,15 @@ namespace BellaRel
 		{
 			// One read of up to 2048 bytes can hold several packets, which are split on carriage
 			// returns below. A packet cut at the buffer edge fails to parse and is dropped.
-			bytesRead = m_stream.Read(buffer, 0, 2048);
+			try
+			{
+				bytesRead = m_stream.Read(buffer, 0, 2048);
+			}
+			catch (IOException)
+			{
+				// The connection dropped: this tick reads nothing.
+				return;
+			}
             string readStatus = "";
 
             if (System.Text.Encoding.UTF8.GetString(buffer, 0, bytesRead).IndexOf("raw") != -1)

@@ -50,6 +50,20 @@ namespace RendaFen.Tests
             Assert.Equal(95, peaks.Attention);
             Assert.Equal(90, peaks.Meditation);
             Assert.True(peaks.PowerDelta >= wave.PowerDelta && peaks.PowerGamma2 >= wave.PowerGamma2);
+
+            // After a pause with nothing to read, one send of two windows that takes two reads: the first
+            // packet is padded so that the first 2048 bytes end with a whole packet.
+            int[] first = HeadsetConnection.RawSamples(3), second = HeadsetConnection.RawSamples(4);
+            string[] packets = HeadsetConnection.Raw(first.Concat(second));
+            int whole = 0, bytes = 0;
+            while (bytes + packets[whole].Length + 1 <= 2048)
+                bytes += packets[whole++].Length + 1;
+            packets[0] = packets[0].Replace(":", ":" + new string(' ', 2048 - bytes));
+            Thread.Sleep(1000);
+            windows = h.RawWindows.Count;
+            h.Send(packets);
+            Assert.True(HeadsetConnection.WaitFor(() => h.RawWindows.Count >= windows + 2));
+            Assert.Equal(new[] { first, second }.Select(w => w.Select(s => (double)s)), h.Since(h.RawWindows, windows).Select(w => w.Cast<double>()));
         }
 
         [Fact]
