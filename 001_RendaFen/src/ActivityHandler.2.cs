@@ -25,6 +25,8 @@ namespace RendaFen
 
                 for (int d = 0; d < e.Result.arr.Count; d++)
                 {
+                    // An activity whose protocol matches no p_number gets none.
+                    firstmodel = null;
                     for (int x = 0; x < e.Result.NFProtocol.Count; x++)
                     {
                         // Activities link to protocols by exact, case-sensitive string comparison

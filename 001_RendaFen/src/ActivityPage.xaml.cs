@@ -1,7 +1,7 @@
 /*
  * Shows the quizzes of one fixed activity. The constructor stores the menu's choices and at once
  * asks ActivityHandler for all activities. When they return, the page picks entry m_ActivityIdx,
- * loads its quizzes and shows the next quiz, either right away or once QuizesRetrieved fires.
+ * loads its quizzes and shows the next quiz once QuizesRetrieved fires.
  * Callbacks may arrive off the UI thread, so each one re-enters itself through the Dispatcher. A
  * Unity quiz becomes a UnityQuizViewer filling the whole grid, and its ActivityEnded is passed on
  * to this page's ActivityEnded.
@@ -34,7 +34,7 @@ namespace RendaFen
         {
             InitializeComponent();
 
-            // Fixed index into AllActivities; that list must hold an entry at index 9.
+            // Fixed index into AllActivities; without an entry at index 9 the page stays blank.
             m_ActivityIdx = 9;
 
             m_ActivityObjectName = activityObjectName;
@@ -93,18 +93,13 @@ namespace RendaFen
                 return;
             }
             RequestActivitiesEventArgs request = e as RequestActivitiesEventArgs;
+            if (request.AllActivities.Count <= m_ActivityIdx)
+                return;
             m_Activity = request.AllActivities[m_ActivityIdx];
+            // Subscribed before the request goes out, so the quizzes reach QuizesRetrieved however
+            // soon they arrive.
+            m_Activity.QuizesRetrieved += QuizesRetrieved;
             m_Activity.LoadQuizes();
-            // If LoadQuizes set Quizes before returning, QuestionsLoaded is already true and the
-            // first quiz shows now; otherwise the page waits for QuizesRetrieved.
-            if (m_Activity.QuestionsLoaded)
-            {
-                this.NextQuestion(this, new EventArgs());
-            }
-            else
-            {
-                m_Activity.QuizesRetrieved += QuizesRetrieved;
-            }
         }
 
         private void QuizesRetrieved(object sender, EventArgs e)

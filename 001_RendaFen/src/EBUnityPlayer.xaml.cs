@@ -134,11 +134,11 @@ namespace RendaFen
         }
 
         //sends message to Unity through the connector
-        public void SendMessage(string message)
+        public void SendMessage(string message, int retries = 3)
         {
             // Example: sending "A", "A", "B" calls Connect for "A" and "B" only. prevLine changes
             // only after a successful Call, so a failed message is not treated as sent. On any
-            // exception the method calls itself again with the same message.
+            // exception the method calls itself again with the same message, at most three times.
             if (prevLine.Equals(message))
             {
                 return;
@@ -153,7 +153,8 @@ namespace RendaFen
                 catch
                 {
                     //retry
-                    this.SendMessage(message);
+                    if (retries > 0)
+                        this.SendMessage(message, retries - 1);
                 }
             }
 

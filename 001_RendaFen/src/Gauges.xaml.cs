@@ -70,9 +70,10 @@ namespace RendaFen
 			if (wave != null)
 			{
 				// A value of -1 is skipped, so the pointer keeps its last value.
-				if (wave.Attention != -1)
+				// The gauge exists only after the first SizeChanged has built it; until then the value
+				// is skipped too.
+				if (wave.Attention != -1 && gaugeControlAttention != null)
 				{
-					// The gauge exists only after the first SizeChanged has built it.
 					gaugeControlAttention.CurrentValue = wave.Attention;
 				};
 					

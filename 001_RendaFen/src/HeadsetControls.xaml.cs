@@ -94,6 +94,7 @@ namespace RendaFen
             if (HeadsetAdapter.Adapter != null)
             {
                 HeadsetAdapter.Adapter.WaveReceived -= new WaveReceivedHandler(Adapter_WaveReceived);
+                HeadsetAdapter.Adapter.AdapterStatusChanged -= new AdapterStatusChangedHandler(Adapter_AdapterStatusChanged);
             }
             // SizeChanged is detached before the fields below are nulled, since the size handler
             // dereferences both.

@@ -367,6 +367,8 @@ namespace RendaFen
                     }
                 } catch (WebException) {
                     // Do nothing
+                } finally {
+                    client.Dispose();
                 }
                 
             } else if (btnName.Equals("SoundBtn")) {

@@ -29,6 +29,16 @@ namespace RendaFen
                 HeadsetAdapter.Adapter.RawWaveReceived += new RawWaveReceivedHandler(Adapter_RawDataReceived);
             }
             this.SizeChanged += new SizeChangedEventHandler(UserControl_SizeChanged);
+            this.Unloaded += RawGraph_Unloaded;
+        }
+
+        private void RawGraph_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // The control stops following the shared adapter once it leaves the view.
+            if (HeadsetAdapter.Adapter != null)
+            {
+                HeadsetAdapter.Adapter.RawWaveReceived -= new RawWaveReceivedHandler(Adapter_RawDataReceived);
+            }
         }
 
         /// <summary>

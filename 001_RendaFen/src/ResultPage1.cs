@@ -280,6 +280,10 @@ namespace RendaFen
                     catch (WebException)
                     {
                     }
+                    finally
+                    {
+                        myWebClient.Dispose();
+                    }
 
 
                     break;

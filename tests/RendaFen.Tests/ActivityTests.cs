@@ -47,15 +47,16 @@ namespace RendaFen.Tests
         [Fact]
         public void BeginRequestActivities_ReturnsActivitiesInOrderEachWithItsProtocol()
         {
-            server.Reply = form => "{\"status\":1,\"arr\":[" + Activity(5, "P2") + "," + Activity(3, "P1") + "," + Activity(8, "P2") +
+            // The last activity's protocol matches none.
+            server.Reply = form => "{\"status\":1,\"arr\":[" + Activity(5, "P2") + "," + Activity(3, "P1") + "," + Activity(8, "P2") + "," + Activity(4, "P9") +
                 "],\"NFProtocol\":[" + Protocol(1, "P1") + "," + Protocol(2, "P2") + "]}";
 
             List<ActivityModel> activities = RequestActivities();
 
             Assert.Equal("AllActivities", server.LastRequest["method"]);
             Assert.Equal("7", server.LastRequest["groupLanguage"]);
-            Assert.Equal(new[] { 5, 3, 8 }, activities.Select(a => a.ID));
-            Assert.Equal(new[] { "N2", "N1", "N2" }, activities.Select(a => a.Protocol.Name));
+            Assert.Equal(new[] { 5, 3, 8, 4 }, activities.Select(a => a.ID));
+            Assert.Equal(new[] { "N2", "N1", "N2", null }, activities.Select(a => a.Protocol?.Name));
             Assert.Equal("A3", activities[1].Name);
         }
 
