@@ -84,7 +84,7 @@ namespace BrainWaves.Core
 				int from = (int)Math.Round(Ranges[j].Item1 / (samplesRate / 2) * (spectrum.Count - 1));
 				int to = (int)Math.Round(Ranges[j].Item2 / (samplesRate / 2) * (spectrum.Count - 1));
 				result[j] = 0;
-				for (int i = from; i < to - 1; i++)
+				for (int i = from; i < to; i++)
 				{
 					// Equals the mean of adjacent bins (trapezoid area).
 					result[j] += Math.Min(spectrum[i], spectrum[i + 1]) + Math.Abs(spectrum[i] - spectrum[i + 1]) / 2;
