@@ -1,6 +1,0 @@
-namespace RendaFen
-{
-    partial class ActivityHandler
-    {
-    }
-}
