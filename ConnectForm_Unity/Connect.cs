@@ -5,13 +5,13 @@ namespace ConnectForm_Unity
     public class Connect
     {
         public string CordNum;
-        public void Call(string t01)
+        public void Call(string message)
         {
             // Resolved against the current working directory.
             string path = "Read.txt";
 
             StreamWriter sw = new StreamWriter(path);
-            sw.Write(t01);
+            sw.Write(message);
             sw.Close();
         }
         public string Receive()

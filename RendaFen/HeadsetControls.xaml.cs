@@ -15,7 +15,7 @@ namespace RendaFen
 
         #region "definitions
 
-        int m_ActivityPercentge;
+        int m_AttentionThreshold;
         int m_LastAttention;
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace RendaFen
             InitializeComponent();
             // Threshold for the wave handler: an attention reading of 50 or more shows the green
             // image, anything lower shows red.
-            m_ActivityPercentge = 50;
+            m_AttentionThreshold = 50;
             BrushConverter bc = new BrushConverter();
             // The gauge is built in code and placed in row 0, column 1, beside the status image in
             // column 2.
@@ -83,7 +83,7 @@ namespace RendaFen
 
             m_LastAttention = fullWave.Attention;
 
-            if(m_LastAttention >= m_ActivityPercentge)
+            if(m_LastAttention >= m_AttentionThreshold)
                 statusImg.Source = new BitmapImage(new Uri("pack://application:,,,/RendaFen;component/Resources/buttonGreenOn.png"));
             else
                 statusImg.Source = new BitmapImage(new Uri("pack://application:,,,/RendaFen;component/Resources/buttonRedOff.png"));

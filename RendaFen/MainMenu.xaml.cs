@@ -62,7 +62,7 @@ namespace RendaFen
 
             // Images and the first layout wait for Loaded, when the button templates holding
             // LogoImg and SoundImg are applied and the page has an actual size.
-            this.Loaded += Class_Loaded;
+            this.Loaded += MainMenu_Loaded;
            
             //hook up event handlers
             this.Unloaded += MainMenu_Unloaded;
@@ -76,15 +76,11 @@ namespace RendaFen
             hasStartClicked = false;
             InitializeComboData();
 
-            List<string> buttonColumnNameArray = new List<string>();
-            buttonColumnNameArray.Add("Start");
-            buttonColumnNameArray.Add("Contact Us");
-
             //initlize the borderList
             borderList = new List<Border>();
         }
         // Setting media
-        private void Class_Loaded(object sender, RoutedEventArgs e)
+        private void MainMenu_Loaded(object sender, RoutedEventArgs e)
         {
             string imgPath = "http://vendor.example/Logic/uploads/demo45/1.png";
             // UriSource must be set between BeginInit and EndInit; the logo comes from an absolute
@@ -275,7 +271,6 @@ namespace RendaFen
             // would then throw.
             Button btn = sender as Button;
 
-            ImageBrush background = new ImageBrush();
             ImageBrush backgroundTemp = new ImageBrush();
 
             // The pressed background is shown before dispatching on the label.
@@ -387,7 +382,7 @@ namespace RendaFen
         /// <summary>
         /// Compares the shown image's URI text with that of a BitmapImage built from offPath, and
         /// BitmapImage.ToString yields its source URI. The result is therefore true exactly while
-        /// the off icon shows. Source stays null until Class_Loaded sets it, so reading this
+        /// the off icon shows. Source stays null until MainMenu_Loaded sets it, so reading this
         /// earlier throws.
         /// </summary>
         public bool IsOff {

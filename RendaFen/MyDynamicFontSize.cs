@@ -12,37 +12,34 @@ namespace RendaFen
         /// </summary>
         public static double GetFontSize(double height, double width, string text, double fontSize)
         {
-            double newStr = fontSize;
+            double newFontSize = fontSize;
 
-            double widthProporcia;
-            double heightProporcia;
+            double widthProportion;
+            double heightProportion;
             double widthheightratio;
 
-            Size s = GetSampleSize(text, newStr);
-            double sampleStrHeigth = s.Height;
+            Size s = GetSampleSize(text, newFontSize);
+            double sampleStrHeight = s.Height;
 
             double sampleStrWidth = s.Width;
 
-            heightProporcia = (height / sampleStrHeigth) * 0.8;
-            widthProporcia = (width / sampleStrWidth) * 0.8;
+            heightProportion = (height / sampleStrHeight) * 0.8;
+            widthProportion = (width / sampleStrWidth) * 0.8;
 
-            widthheightratio = heightProporcia < widthProporcia ? heightProporcia : widthProporcia;
+            widthheightratio = heightProportion < widthProportion ? heightProportion : widthProportion;
 
-            newStr = newStr * widthheightratio;
+            newFontSize = newFontSize * widthheightratio;
 
-            return newStr;
+            return newFontSize;
         }
 
-        private static Size GetSampleSize(string p, double fontSize)
+        private static Size GetSampleSize(string text, double fontSize)
         {
-            double newStr = fontSize;
-            String TextString = p;
-
             // Text is always measured in Segoe UI, whatever font the target control uses.
             Typeface type = new Typeface("Segoe UI");
-            FormattedText Sampleft = new FormattedText(TextString, System.Globalization.CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, type, newStr, Brushes.Black);
+            FormattedText formattedText = new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, type, fontSize, Brushes.Black);
 
-            return new Size(Sampleft.Width, Sampleft.Height);
+            return new Size(formattedText.Width, formattedText.Height);
         }
     }
 }

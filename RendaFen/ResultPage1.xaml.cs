@@ -36,21 +36,21 @@ namespace RendaFen
 
             // Template parts can only be found with FindName after the template is applied, so
             // images and texts are set in Loaded.
-            this.Loaded += new RoutedEventHandler(Class_Loaded);
-            this.Unloaded += new RoutedEventHandler(MainMenu_Unloaded);
-            this.SizeChanged += new SizeChangedEventHandler(MainMenu_SizeChanged);
+            this.Loaded += new RoutedEventHandler(ResultPage1_Loaded);
+            this.Unloaded += new RoutedEventHandler(ResultPage1_Unloaded);
+            this.SizeChanged += new SizeChangedEventHandler(ResultPage1_SizeChanged);
 
-            List<string> tmpList = new List<string>();
-            tmpList.Add("Back");
-            tmpList.Add("Try Again");
+            List<string> buttonNames = new List<string>();
+            buttonNames.Add("Back");
+            buttonNames.Add("Try Again");
            
             borderList = new List<Border>();
             // Runs before any layout pass, so the sizes read from the default star rows and
-            // columns are 1 each. MainMenu_SizeChanged replaces them later.
-            InitializeButtons(tmpList);
+            // columns are 1 each. ResultPage1_SizeChanged replaces them later.
+            InitializeButtons(buttonNames);
         }
 
-        void Class_Loaded(object sender, RoutedEventArgs e)
+        void ResultPage1_Loaded(object sender, RoutedEventArgs e)
         {
             Image Logotmp = this.LogoBtn.Template.FindName("LogoImg", this.LogoBtn) as Image;
             Logotmp.Source = new BitmapImage(new Uri("http://demo-host.example/Logic/uploads/demo/1.png", UriKind.Absolute));
@@ -64,8 +64,6 @@ namespace RendaFen
             Image timeLogotmp = this.timeLogo.Template.FindName("timeLogoImg", this.timeLogo) as Image;
             timeLogotmp.Source = new BitmapImage(new Uri("pack://application:,,,/RendaFen;component/Resources/hourglass.png", UriKind.Absolute));
             
-            ImageBrush iBrush = new ImageBrush();
-            iBrush.ImageSource = new BitmapImage(new Uri("pack://application:,,,/RendaFen;component/Resources/ButtonBackGround.jpg", UriKind.Absolute));
             // The time limit counts from zero: 0 shows "1 Minute" and 4 shows "5 Minutes".
             if (m_TimeLimit == 0)
             {
@@ -80,7 +78,7 @@ namespace RendaFen
             
             // Sizes the page again now that the texts exist, so fonts fit the real strings. The
             // handler never reads e, so null is accepted.
-            MainMenu_SizeChanged(sender, null);
+            ResultPage1_SizeChanged(sender, null);
         }
 
         public void InitializeButtons(List<string> buttonsNamesList)
@@ -169,7 +167,7 @@ namespace RendaFen
             btn.Background = iBrush;
         }
 
-        void MainMenu_SizeChanged(object sender, SizeChangedEventArgs e)
+        void ResultPage1_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             // Design widths are 25,104,104,534,104,104,25, out of a total of 1000. At 1000 px wide
             // each column gets exactly its design width.
@@ -245,9 +243,9 @@ namespace RendaFen
         /// Only SizeChanged is detached, and it is only attached in the constructor. A page that
         /// loads again after unloading no longer resizes.
         /// </summary>
-        void MainMenu_Unloaded(object sender, EventArgs e)
+        void ResultPage1_Unloaded(object sender, EventArgs e)
         {
-            this.SizeChanged -= new SizeChangedEventHandler(MainMenu_SizeChanged);
+            this.SizeChanged -= new SizeChangedEventHandler(ResultPage1_SizeChanged);
         }
 
         /// <summary>
