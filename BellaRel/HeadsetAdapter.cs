@@ -30,7 +30,7 @@ namespace BellaRel
         private static byte[] myWriteBuffer = Encoding.ASCII.GetBytes("{\"enableRawOutput\": true, \"format\": \"Json\"}");
 
         static private ArrayList rawArrList = new ArrayList();
-        private static ArrayList allPackatsArrList = new ArrayList();
+        private static ArrayList allRawArrList = new ArrayList();
         private static double[] amplitudesArr;
         /// <summary>
         /// Starts above the weak threshold of 30 used below, so PoorSignal reads as weak until the
@@ -140,16 +140,16 @@ namespace BellaRel
             // Turns one batch into status changes, a FullDataWave, an optional 100-sample raw
             // wave, and focus and meditation transitions. When a batch leaves the list, amplitudes
             // or eSense null, the values from earlier batches are kept.
-            if (e.MyPackatArrList != null)
-                allPackatsArrList = e.MyPackatArrList;
-            if (e.MyAmplitudes != null)
-                amplitudesArr = e.MyAmplitudes;
+            if (e.RawArrList != null)
+                allRawArrList = e.RawArrList;
+            if (e.Amplitudes != null)
+                amplitudesArr = e.Amplitudes;
             if (e.ESenseData != null)
                 esenseData = e.ESenseData;
 
             // Always overwritten, even with -1. HeadsetData sends -1 until it has read a
             // poor-signal level.
-            poorSignalData = e.MyPoorSignal;
+            poorSignalData = e.PoorSignal;
 
             // Connect status checks
             if (e.Status.Equals("scanning") || e.Status.Equals("notscanning"))
@@ -191,7 +191,7 @@ namespace BellaRel
             passArrData = true;
 
             // A raw wave needs at least 100 samples, and this block always creates waveData.
-            if (allPackatsArrList.Count >= 100)
+            if (allRawArrList.Count >= 100)
             {
                 // A fresh list each time, so a RawDataWave already handed out is never changed
                 // later.
@@ -200,9 +200,9 @@ namespace BellaRel
                 // Check raw data
                 if (waveData == null)
                     waveData = new FullDataWave();
-                if (allPackatsArrList.IndexOf(0) == -1)
+                if (allRawArrList.IndexOf(0) == -1)
                 {
-                    for (int i = 0; i < allPackatsArrList.Count; i++)
+                    for (int i = 0; i < allRawArrList.Count; i++)
                     {
                         if (rawArrList.Count == 100)
                         {
@@ -211,12 +211,12 @@ namespace BellaRel
 
                         // One zero sample rejects the whole window. The raw event fires only with
                         // exactly 100 samples and passArrData still true.
-                        if (allPackatsArrList[i].ToString().Equals("0"))
+                        if (allRawArrList[i].ToString().Equals("0"))
                         {
                             passArrData = false;
                             break;
                         }
-                        rawArrList.Add(allPackatsArrList[i]);
+                        rawArrList.Add(allRawArrList[i]);
                     }
                 }
             }

@@ -53,7 +53,7 @@ namespace BellaRel
 		private static int m_currentPoorSignal = -1;
 		private static int m_lastPoorSignal = -1;
 
-        private static int pairRawArrList2Length = 0;
+        private static int fftBufferCount = 0;
 		private static byte[] myWriteBuffer = Encoding.ASCII.GetBytes("{\"enableRawOutput\": true, \"format\": \"Json\"}");
 		private static byte[] buffer = new byte[2048];
         private static bool isScanning = false;
@@ -69,8 +69,8 @@ namespace BellaRel
 		private static SenseData m_lastESenseData = null;
 		private static Queue rawQueueList = new Queue();
 		private static double[] pairRawArrList = new double[200];
-		private static double[] pairRawArrList2 = new double[200];
-		private static double[] pairRawArrList1 = new double[100];
+		private static double[] fftBuffer = new double[200];
+		private static double[] rawWindow = new double[100];
 		private static double[] amplitudes;
         public static string lastStatus = "";
 
@@ -83,7 +83,7 @@ namespace BellaRel
 			// returns below. A packet cut at the buffer edge fails to parse and is dropped.
 			try
 			{
-				bytesRead = m_stream.Read(buffer, 0, 2048);
+				bytesRead = m_stream.Read(buffer, 0, buffer.Length);
 			}
 			catch (IOException)
 			{
@@ -183,16 +183,16 @@ namespace BellaRel
 				// new samples.
 				rawArrList = new ArrayList();
 				bool passRangeTest = true;
-				for (int i2 = 0; i2 < 100; i2++)
+				for (int i2 = 0; i2 < rawWindow.Length; i2++)
 				{
 					if (rawQueueList.Count != 0)
-						pairRawArrList1[i2] = Convert.ToDouble(rawQueueList.Dequeue());
+						rawWindow[i2] = Convert.ToDouble(rawQueueList.Dequeue());
 
 					//look for values that are outside range from -1000 to 1000 expected uVolts range
-					if (pairRawArrList1[i2] > 1000 || pairRawArrList1[i2] < -1000)
+					if (rawWindow[i2] > 1000 || rawWindow[i2] < -1000)
 					passRangeTest = false;
 
-					rawArrList.Add(pairRawArrList1[i2]);
+					rawArrList.Add(rawWindow[i2]);
 				}
 
 				//Check if need calibrating or weak signal
@@ -202,7 +202,7 @@ namespace BellaRel
 					lastStatus = "weakSignal";
 
 				//Copy 2-nd temp array
-				Array.Copy(pairRawArrList1, 0, pairRawArrList2, pairRawArrList2Length, pairRawArrList1.Length);
+				Array.Copy(rawWindow, 0, fftBuffer, fftBufferCount, rawWindow.Length);
 				//Calculate FFT
 				try
 				{
@@ -210,18 +210,18 @@ namespace BellaRel
 					// only the first half holds data; the second window fills the rest, and then
 					// the buffer is cleared. A FileNotFoundException keeps the previous
 					// amplitudes.
-					amplitudes = Spectrum.CalcWavesAmplitudes(pairRawArrList2, 100, true);
+					amplitudes = Spectrum.CalcWavesAmplitudes(fftBuffer, 100, true);
 				}
 				catch (FileNotFoundException)
 				{
 				}
 				//Add length of array
-				pairRawArrList2Length += pairRawArrList1.Length;
+				fftBufferCount += rawWindow.Length;
 				//If 200 values, clear all
-				if (pairRawArrList2Length >= pairRawArrList2.Length)
+				if (fftBufferCount >= fftBuffer.Length)
 				{
-					pairRawArrList2Length = 0;
-					Array.Clear(pairRawArrList2, 0, pairRawArrList2.Length);
+					fftBufferCount = 0;
+					Array.Clear(fftBuffer, 0, fftBuffer.Length);
 				}
 				//Emit command to Main Thread and GC. Full prepared args
 				if (PacketDataRecieved != null)

@@ -10,21 +10,21 @@ namespace BellaRel
 	/// </summary>
 	public class RequestDataRecievedFastEventArgs : EventArgs
 	{
-		private ArrayList m_PackatArrList;
+		private ArrayList m_RawArrList;
 		private double[] m_amplitudes;
 		private SenseData m_eSenseData;
 		private int m_poorSignal;
 		private string m_Status;
 
 		public RequestDataRecievedFastEventArgs(
-			ArrayList PackatArrList,
-			double[] Amplitudes,
+			ArrayList rawArrList,
+			double[] amplitudes,
 			SenseData eSenseData,
 			int poorSignal,
 			String status)
 		{
-			m_PackatArrList = PackatArrList;
-            m_amplitudes = Amplitudes; 
+			m_RawArrList = rawArrList;
+            m_amplitudes = amplitudes; 
 			m_eSenseData = eSenseData;
 			m_poorSignal = poorSignal;
 			m_Status = status;
@@ -42,19 +42,19 @@ namespace BellaRel
 			set { this.m_eSenseData = value; }
 		}
 
-		public ArrayList MyPackatArrList
+		public ArrayList RawArrList
 		{
-			get { return this.m_PackatArrList; }
-			set { this.m_PackatArrList = value; }
+			get { return this.m_RawArrList; }
+			set { this.m_RawArrList = value; }
 		}
 
-        public double[] MyAmplitudes
+        public double[] Amplitudes
 		{
 			get { return this.m_amplitudes; }
 			set { this.m_amplitudes = value; }
 		}
 
-		public int MyPoorSignal
+		public int PoorSignal
 		{
 			get { return this.m_poorSignal; }
 			set { this.m_poorSignal = value; }
