@@ -17,7 +17,7 @@ namespace BellaRel
     /// </summary>
     public class HeadsetAdapter
     {
-        private static readonly System.Random _Random = new System.Random();
+        private static readonly Random _Random = new Random();
         /// <summary>
         /// Created during static initialisation, so the subscription to HeadsetData exists before
         /// any connection is made.

@@ -92,15 +92,15 @@ namespace BellaRel
 			}
             string readStatus = "";
 
-            if (System.Text.Encoding.UTF8.GetString(buffer, 0, bytesRead).IndexOf("raw") != -1)
+            if (Encoding.UTF8.GetString(buffer, 0, bytesRead).IndexOf("raw") != -1)
             {
                 readStatus = "raw";
             }
-            else if (System.Text.Encoding.UTF8.GetString(buffer, 0, bytesRead).IndexOf("notscanning") != -1)
+            else if (Encoding.UTF8.GetString(buffer, 0, bytesRead).IndexOf("notscanning") != -1)
             {
                 readStatus = "notscanning";
             }
-            else if (System.Text.Encoding.UTF8.GetString(buffer, 0, bytesRead).IndexOf("scanning") != -1)
+            else if (Encoding.UTF8.GetString(buffer, 0, bytesRead).IndexOf("scanning") != -1)
             {
                 readStatus = "scanning";
             }

@@ -51,9 +51,9 @@ namespace BrainWaves.Core
 				// Windows are centred on i; a signal shorter than one window yields none.
 				for (int i = window / 2; i < signal.Length - window / 2; i += step)
 				{
-					double[] window_ = new double[window];
-					Array.Copy(signal, i - window / 2, window_, 0, window);
-					spectrums.Add(CalcWavesAmplitudes(window_, samplesRate, useFft));
+					double[] windowSignal = new double[window];
+					Array.Copy(signal, i - window / 2, windowSignal, 0, window);
+					spectrums.Add(CalcWavesAmplitudes(windowSignal, samplesRate, useFft));
 				}
 				return spectrums;
 			});
@@ -109,14 +109,14 @@ namespace BrainWaves.Core
 				signal[n] *= HammingWindow(n, signal.Length);
 			}
 
-			var signal2 = signal.Select(val => new Complex(val, 0)).ToArray();
-			FourierTransform.DFT(signal2, FourierTransform.Direction.Forward);
-			int N = signal2.Length / 2;
+			var complexSignal = signal.Select(val => new Complex(val, 0)).ToArray();
+			FourierTransform.DFT(complexSignal, FourierTransform.Direction.Forward);
+			int N = complexSignal.Length / 2;
 
 			yield return 0;
 			for (int i = 1; i < N; i++)
 			{
-				yield return signal2[i].Magnitude;
+				yield return complexSignal[i].Magnitude;
 			}
 		}
 
@@ -126,23 +126,23 @@ namespace BrainWaves.Core
 			int N = 2;
 			while (N < signal.Length) N *= 2;
 
-			var signal2 = new double[N];
+			var paddedSignal = new double[N];
 			for (int i = 0; i < signal.Length; i++)
 			{
-				signal2[i] = signal[i];
+				paddedSignal[i] = signal[i];
 			}
 
-			for (int n = 0; n < signal2.Length; n++)
+			for (int n = 0; n < paddedSignal.Length; n++)
 			{
-				signal2[n] *= HanWindow(n, signal.Length);
+				paddedSignal[n] *= HanWindow(n, signal.Length);
 			}
 
-			var newSignal = signal2.Select(val => new Complex(val, 0)).ToArray();
-			FourierTransform.FFT(newSignal, FourierTransform.Direction.Forward);
-			N = newSignal.Length / 2;
+			var complexSignal = paddedSignal.Select(val => new Complex(val, 0)).ToArray();
+			FourierTransform.FFT(complexSignal, FourierTransform.Direction.Forward);
+			N = complexSignal.Length / 2;
 			for (int i = 0; i < N; i++)
 			{
-				yield return newSignal[i].Magnitude;
+				yield return complexSignal[i].Magnitude;
 			}
 		}
 

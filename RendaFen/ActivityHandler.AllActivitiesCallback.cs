@@ -12,7 +12,7 @@ namespace RendaFen
         /// </summary>
         private static void AllActivitiesCallback(object sender, ServerRespondedArgs e)
         {
-            ServerReturnStatus status = (TallaNorDemoConfig.ServerReturnStatus)e.Result.status.Value;
+            ServerReturnStatus status = (ServerReturnStatus)e.Result.status.Value;
 
             List<ActivityModel> allActivities = new List<ActivityModel>();
             List<ProtocolModel> allProtoModel = new List<ProtocolModel>();
@@ -55,17 +55,17 @@ namespace RendaFen
                         }
                     }
 
-                    var allActivitiesArray = e.Result.arr[d];
+                    var activity = e.Result.arr[d];
 
                     // int.Parse throws FormatException if id or number_of_questions is not a whole
                     // number, so one bad entry ends the whole callback.
                     allActivities.Add(new ActivityModel(
-                        int.Parse(allActivitiesArray.id.Value),
-                        allActivitiesArray.name.Value,
-                        allActivitiesArray.type.Value,
-                        allActivitiesArray.description.Value,
-                        allActivitiesArray.difficulty_level.Value,
-                        int.Parse(allActivitiesArray.number_of_questions.Value),
+                        int.Parse(activity.id.Value),
+                        activity.name.Value,
+                        activity.type.Value,
+                        activity.description.Value,
+                        activity.difficulty_level.Value,
+                        int.Parse(activity.number_of_questions.Value),
                         firstmodel));
                 }
 

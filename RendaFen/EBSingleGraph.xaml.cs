@@ -46,7 +46,7 @@ namespace RendaFen
 			{
 				int numberOfrange = (int)m_MaxNumberOfPoints - (int)m_MinNumberOfPoints;
 				double percentage = value / 1000d;
-				double currentNumber = (double)numberOfrange * percentage;
+				double currentNumber = numberOfrange * percentage;
 
 				if (currentNumber < m_MinNumberOfPoints)
 				{
@@ -196,7 +196,7 @@ namespace RendaFen
 		///</summary>
 		internal void ClearCurveDataPointsFromGraph()
 		{
-			foreach (System.Windows.Forms.DataVisualization.Charting.Series series in chart1.Series)
+			foreach (Series series in chart1.Series)
 			{
 				series.Points.Clear();
 			}
@@ -239,7 +239,7 @@ namespace RendaFen
 		///<param name="e"></param>
 		void chart1_Customize(object sender, EventArgs e)
 		{
-			System.Windows.Forms.DataVisualization.Charting.CustomLabelsCollection cc = ((System.Windows.Forms.DataVisualization.Charting.Chart)sender).ChartAreas[0].AxisX.CustomLabels;
+			CustomLabelsCollection cc = ((Chart)sender).ChartAreas[0].AxisX.CustomLabels;
 			for (int i = 0; i < cc.Count; i++)
 			{
 				// Each label text is read as seconds using the current culture. 65 gives 01:05 and

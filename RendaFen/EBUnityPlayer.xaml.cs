@@ -56,7 +56,7 @@ namespace RendaFen
         /// </summary>
         String prevLine = "";
 
-        ConnectForm_Unity.Connect connect = new ConnectForm_Unity.Connect();
+        Connect connect = new Connect();
 
         #endregion
 

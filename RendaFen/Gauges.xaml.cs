@@ -19,7 +19,7 @@ namespace RendaFen
 		private string m_NameFirst;
 		private bool m_IsStatic;
 
-		public Gauges(System.Windows.Media.Brush backgroundColor, int startValueFirst, string nameFirst, bool isStatic)
+		public Gauges(Brush backgroundColor, int startValueFirst, string nameFirst, bool isStatic)
 		{
 			InitializeComponent();
 			this.Background = backgroundColor;
@@ -28,9 +28,9 @@ namespace RendaFen
 			m_NameFirst = nameFirst;
 			// A static gauge, or one created with no adapter, never follows the headset and shows
 			// only the start value.
-			if (BellaRel.HeadsetAdapter.Adapter != null && !m_IsStatic)
+			if (HeadsetAdapter.Adapter != null && !m_IsStatic)
 			{ 
-				BellaRel.HeadsetAdapter.Adapter.WaveReceived += Adapter_WaveReceived; 
+				HeadsetAdapter.Adapter.WaveReceived += Adapter_WaveReceived; 
 			}
 			
 			this.SizeChanged += UserControl_SizeChanged;
@@ -42,9 +42,9 @@ namespace RendaFen
 			// Removing a handler that was never added is harmless. Both subscriptions were made in
 			// the constructor, so after Unloaded the gauge stops updating and resizing even if it
 			// is shown again.
-			if (BellaRel.HeadsetAdapter.Adapter != null)
+			if (HeadsetAdapter.Adapter != null)
 			{
-				BellaRel.HeadsetAdapter.Adapter.WaveReceived -= Adapter_WaveReceived;
+				HeadsetAdapter.Adapter.WaveReceived -= Adapter_WaveReceived;
 			}
 			this.SizeChanged -= UserControl_SizeChanged;
 		}
@@ -55,7 +55,7 @@ namespace RendaFen
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		private void Adapter_WaveReceived(object sender, BellaRel.WaveReceivedEventArgs e)
+		private void Adapter_WaveReceived(object sender, WaveReceivedEventArgs e)
 		{
 			// Packets may arrive off the UI thread, so Invoke marshals the call synchronously and
 			// re-enters on the dispatcher.
@@ -75,7 +75,7 @@ namespace RendaFen
 				if (wave.Attention != -1 && gaugeControlAttention != null)
 				{
 					gaugeControlAttention.CurrentValue = wave.Attention;
-				};
+				}
 					
 			}
 		}
@@ -86,7 +86,7 @@ namespace RendaFen
 		///</summary>
 		///<param name="sender"></param>
 		///<param name="e"></param>
-		private void UserControl_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
+		private void UserControl_SizeChanged(object sender, SizeChangedEventArgs e)
 		{
 			// The cell is pinned to the control's actual size before the gauge is rebuilt from it.
 			GaugesGrid.ColumnDefinitions[0].Width = new GridLength(this.ActualWidth);
@@ -97,8 +97,8 @@ namespace RendaFen
 		private void UpdateGaugesSize()
 		{
 			// The gauge is sized from half the cell on each axis.
-			double width = GaugesGrid.ColumnDefinitions[0].Width.Value * 1.0/2.0;
-			double height = GaugesGrid.RowDefinitions[0].Height.Value * 1.0 / 2;
+			double width = GaugesGrid.ColumnDefinitions[0].Width.Value / 2;
+			double height = GaugesGrid.RowDefinitions[0].Height.Value / 2;
 
 			// font size of gauge text
 			var fontSizeScaleLabel = 13;
@@ -166,7 +166,6 @@ namespace RendaFen
 			// Each resize builds a new gauge, so its value falls back to the start value until the
 			// next packet arrives.
 			dock.Children.Clear();
-			gauge = null;
 			gauge = CreateGaugeBySize(width, height, text, fontScaleLabel, fontDialText,startValue);
 			if (dock.Children.Count == 0)
 			{

@@ -6,14 +6,12 @@ using System.Windows.Controls;
 namespace RendaFen
 {
     using BellaRel;
-    using TallaNorDemoConfig;
 
     /// <summary>
     /// Interaction logic for RawGraph.xaml
     /// </summary>
     public partial class RawGraph : UserControl
     {
-        private BellaRel.RawDataWave rawArr;
         private Random rand;
 
         public RawGraph()
@@ -72,24 +70,22 @@ namespace RendaFen
                 }));
                 return;
             }
-            BellaRel.RawDataWave rawArr = e.WaveArrList as BellaRel.RawDataWave;
+            RawDataWave rawArr = e.WaveArrList as RawDataWave;
 
-            this.rawArr = rawArr;
             if (rawArr != null)
             {
-                for (int i = 0; i < this.rawArr.RawDataArrList.Count; i++)
+                for (int i = 0; i < rawArr.RawDataArrList.Count; i++)
                 {
                     // Only elements whose runtime type name contains "Double" are plotted. The
                     // unboxing cast below needs an exact double.
-                    if (this.rawArr.RawDataArrList[i].GetType().ToString().Contains("Double") == true)
+                    if (rawArr.RawDataArrList[i].GetType().ToString().Contains("Double"))
                     {
-                        double param = (double)this.rawArr.RawDataArrList[i];
+                        double param = (double)rawArr.RawDataArrList[i];
                         // Next(0, 1) always returns 0 because the upper bound is exclusive.
                         this.graphUCRawEeg.AddPointToLine("trial", param, rand.Next(0, 1));
                     }
                 }
             }
-            this.rawArr = null;
         }
 
     }
