@@ -56,7 +56,7 @@ namespace RendaFen
             Logotmp.Source = new BitmapImage(new Uri("http://demo-host.example/Logic/uploads/demo/1.png", UriKind.Absolute));
 
             Image Soundtmp = this.SoundBtn.Template.FindName("SoundImg", this.SoundBtn) as Image;
-            Soundtmp.Source = new BitmapImage(new Uri("pack://application:,,,/RendaFen;component/Resources/sound.png", UriKind.Absolute));
+            Soundtmp.Source = new BitmapImage(new Uri(onPath, UriKind.Absolute));
 
             Image scoreLogotmp = this.scoreLogo.Template.FindName("scoreLogoImg", this.scoreLogo) as Image;
             scoreLogotmp.Source = new BitmapImage(new Uri("pack://application:,,,/RendaFen;component/Resources/trophy.png", UriKind.Absolute));
