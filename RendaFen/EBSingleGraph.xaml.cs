@@ -9,7 +9,7 @@ using System.Windows.Media;
 namespace RendaFen
 {
 	///<summary>
-	/// Interaktionslogik für SingleGraph.xaml
+	/// Interaction logic for EBSingleGraph.xaml
 	///</summary>
 	public partial class EBSingleGraph : System.Windows.Controls.UserControl
 	{

@@ -10,7 +10,7 @@ using System.Windows.Media.Imaging;
 namespace RendaFen
 {
 	/// <summary>
-	/// Interaktionslogik für Gauges.xaml
+	/// Interaction logic for Gauges.xaml
 	/// </summary>
 	public partial class Gauges : UserControl
 	{
